@@ -387,6 +387,11 @@ public class DriveMe : MonoBehaviour {
                 StopCoroutine("FanFlag");
             }
         }
+        // The shown checkpoint of a timed route: PlayArea hides it and shows the next.
+        if (other.gameObject.name == "CheckPoint")
+        {
+            GameObject.Find("Main Camera").GetComponent<PlayArea>().EnableDisable();
+        }
     }
 
     /// <summary>

@@ -49,6 +49,9 @@ public class MapSet : MonoBehaviour {
 			CAR = c4.gameObject;
 
 		} 
+		// The chosen vehicle is the one made active as the Player and the one the camera follows.
+		CAR.SetActive(true);
+		Camera.main.GetComponent<FolowCam>().car = CAR.transform;
 		// Invoked by name, with the first check after 1.2 s and then one every 1.2 s.
 		InvokeRepeating ("MainMap", 1.2f, 1.2f); // POkreni Se posljedna
 	}

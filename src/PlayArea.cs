@@ -66,6 +66,7 @@ public class PlayArea : MonoBehaviour {
 		Time.timeScale = 1;
 		
 		GameObject SO = GameObject.Find("ForSound");
+		if (SO) BGS = SO.GetComponent<BGSound>();
 		
 		GameObject AU = GameObject.Find("Main Camera");
 		
