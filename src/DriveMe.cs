@@ -385,6 +385,10 @@ public class DriveMe : MonoBehaviour {
                 DestroyFan=false;
                 StopCoroutine("StartSkyFly");
                 StopCoroutine("FanFlag");
+                RCCCarControllerV2 CC = GetComponent<RCCCarControllerV2>();
+                CC.isDrive = true;
+                CC.isSteerControl = true;
+                joystick.SetActive(false);
             }
         }
         // The shown checkpoint of a timed route: PlayArea hides it and shows the next.

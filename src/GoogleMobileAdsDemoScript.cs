@@ -221,7 +221,8 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
 	/// </summary>
 	private IEnumerator addIntertioal()
 	{
-		yield return new WaitForSeconds(0.2f);
+		// Real time, so the ad still shows when the pause screen has stopped game time.
+		yield return new WaitForSecondsRealtime(0.2f);
 
 		if (Chartboost.hasInterstitial(CBLocation.HomeScreen))
 		{
@@ -276,7 +277,8 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
 	/// </summary>
 	private IEnumerator addCB()
 	{
-		yield return new WaitForSeconds(0.2f);
+		// Real time: pauseClick stops game time right after asking for this ad.
+		yield return new WaitForSecondsRealtime(0.2f);
 
 		if (Chartboost.hasInterstitial(CBLocation.HomeScreen))
 		{

@@ -71,7 +71,7 @@ public class MapSet : MonoBehaviour {
 				}
 			} 
 
-			if (this.transform.position.x < CAR.transform.position.x) {
+			else if (this.transform.position.x < CAR.transform.position.x) {
 				float Duzina = Mathf.Abs(CAR.transform.position.x - this.transform.position.x) ;
 				if(Duzina >= X_Diference){
 					this.transform.position = new Vector3 (this.transform.position.x + X_Move, this.transform.position.y, this.transform.position.z);
@@ -85,7 +85,7 @@ public class MapSet : MonoBehaviour {
 				}
 			} 
 
-			if (this.transform.position.z < CAR.transform.position.z) {
+			else if (this.transform.position.z < CAR.transform.position.z) {
 				float Duzina = Mathf.Abs(CAR.transform.position.z - this.transform.position.z) ;
 				if(Duzina >= Z_Diference){
 					this.transform.position = new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z + Z_Move);
