@@ -140,6 +140,7 @@ public static class Host
 	static string Format(object value) => value switch
 	{
 		null => "null",
+		Mesh mesh => "vertices " + Format(mesh.vertices),
 		UnityEngine.Object o => o ? o.name : "destroyed",
 		string s => s,
 		float f => f.ToString("0.####", CultureInfo.InvariantCulture),
