@@ -9,11 +9,9 @@ using Xunit;
 using static JobTests;
 
 /// <summary>The rules, thresholds and branches the jobs rest on, through the same start.</summary>
-public class RuleTests : IDisposable
+public class RuleTests
 {
 	readonly JobTests start = new JobTests();
-
-	public void Dispose() => Environment.SetEnvironmentVariable("WWW_URL", null);
 
 	[Fact]
 	public void FuelDrainsByTheSecondStopsWhilePausedAndRunsOutOnce()
