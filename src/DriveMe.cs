@@ -251,6 +251,15 @@ public class DriveMe : MonoBehaviour {
             // IsMainFan is set by Fan.ItsMe, so hitting a main fan drops the car back to driving.
             if (IsMainFan)
             {
+                // The wings fold and the icon and stored flag go back to red, as in a crash landing.
+                planeimg.texture = planered;
+                PlayerPrefs.SetInt("plane", 0);
+                gameObject.GetComponent<Animation>()["Take 001"].speed = -1;
+                gameObject.GetComponent<Animation>().Play("Take 001");
+                foreach (ParticleSystem ps in booster)
+                {
+                    ps.Stop();
+                }
                 GetComponent<Rigidbody>().useGravity = true;
                 GetComponent<Rigidbody>().isKinematic = false;
                 IsFlyCar = false;

@@ -271,8 +271,8 @@ public class PlayArea : MonoBehaviour {
 	
 	/// <summary>
 	/// Called as each checkpoint is reached. It hides the current one and shows the next; after the
-	/// last it shows the level-complete screen, stops steering and queues an ad. levelPoint is only
-	/// built in timed mode.
+	/// last it stops the countdown, shows the level-complete screen with stars for the time left,
+	/// stops steering and queues an ad. levelPoint is only built in timed mode.
 	/// </summary>
 	public void EnableDisable()
 	{
@@ -289,12 +289,14 @@ public class PlayArea : MonoBehaviour {
 			
 			mainCanvas.enabled = false;
 			timeLevelCompleteCanvas.enabled = true;
+			// The countdown stops, so no time-up screen follows the level-complete one.
+			oneTimeCall = false;
 			
 			
 			if(timeTemp  <=5)
 			{
 				
-				starImage.texture = threeStar;
+				starImage.texture = oneStar;
 				
 			}
 			else if(timeTemp >= 5 && timeTemp <= 10)
@@ -308,8 +310,10 @@ public class PlayArea : MonoBehaviour {
 				
 				starImage.texture = threeStar;
 			}
-			
-			starImage.texture = twoStar;
+			else
+			{
+				starImage.texture = twoStar;
+			}
 			
 			GameObject goCar = GameObject.FindGameObjectWithTag("Player");
 				

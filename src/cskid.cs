@@ -34,12 +34,12 @@ public class cskid : MonoBehaviour
 		// A mark is laid when the absolute sideways slip reaches skidAt, which is 1.5 by default.
 		if(skidAt <= currentFrictionValue)
 		{
-            sn.SkidmarkPlay();
+            if (sn) sn.SkidmarkPlay();
 			SkidMesh();
 		}
 		else
 		{
-            sn.SkidmarkStop();
+            if (sn) sn.SkidmarkStop();
 			// Zero makes the next skid start a new strip instead of joining the end of the last
 			// one.
 			skidding = 0;
@@ -100,7 +100,7 @@ public class cskid : MonoBehaviour
 		mf.mesh = msh;
 		go.GetComponent<Renderer>().material = skidMaterial;
 		
-		// destryAfter is left at 0, so each mark is removed about 3 seconds after it appears.
+		// destryAfter is left at 0, so each mark and its mesh are removed about 3 seconds after it appears.
 		go.AddComponent<destroytimeskid>();
 		
 	}
@@ -119,6 +119,8 @@ public class destroytimeskid: MonoBehaviour
 		if(destryAfter<=timer)
 		{
 			Destroy(gameObject,3);
+			// The mesh made for the mark is not freed with its object, so it goes too.
+			Destroy(GetComponent<MeshFilter>().mesh,3);
 		}
 	}
 	

@@ -23,7 +23,7 @@ namespace UnityEngine
 		public override int GetHashCode() => base.GetHashCode();
 
 		public static void Destroy(Object obj) => Destroy(obj, 0);
-		public static void Destroy(Object obj, float t) => Engine.Destroy((GameObject)obj, t);
+		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
 		public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
 
 		/// <summary>Places a copy in the scene; the originals here are the blank Resources placeholders.</summary>
@@ -219,7 +219,7 @@ namespace UnityEngine
 		public static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Invoke> invokes = new List<Invoke>();
 		static readonly List<Routine> routines = new List<Routine>();
-		static readonly Dictionary<GameObject, double> doomed = new Dictionary<GameObject, double>();
+		static readonly Dictionary<Object, double> doomed = new Dictionary<Object, double>();
 		internal static bool building;
 		internal static string levelToLoad;
 		internal static double time, realtime;
@@ -269,7 +269,7 @@ namespace UnityEngine
 				levelToLoad = null;
 				Load(scene);
 			}
-			foreach (KeyValuePair<GameObject, double> d in doomed.ToArray())
+			foreach (KeyValuePair<Object, double> d in doomed.ToArray())
 				if (d.Value <= time) Kill(d.Key);
 		}
 
@@ -295,15 +295,17 @@ namespace UnityEngine
 					foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToArray()) m.Activate();
 		}
 
-		internal static void Destroy(GameObject g, float t)
+		internal static void Destroy(Object g, float t)
 		{
 			double at = time + t;
 			if (!doomed.TryGetValue(g, out double before) || at < before) doomed[g] = at;
 		}
 
-		static void Kill(GameObject g)
+		/// <summary>An asset such as a Mesh is only marked; a GameObject goes with its children.</summary>
+		static void Kill(Object o)
 		{
-			if (g.destroyed) return;
+			if (o.destroyed) return;
+			if (!(o is GameObject g)) { o.destroyed = true; doomed.Remove(o); return; }
 			foreach (Transform child in g.transform.children.ToArray()) Kill(child.gameObject);
 			if (g.activeInHierarchy)
 				foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>()) m.Deactivate();

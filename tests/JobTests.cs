@@ -43,6 +43,9 @@ public class JobTests
 	internal static GameObject Car => GameObject.FindWithTag("Player");
 	internal static PlayArea Play() => Get<PlayArea>("Main Camera");
 
+	/// <summary>The seconds of the timed route that is shown.</summary>
+	static int Budget(PlayArea play) => new[] { 250, 240, 300, 350, 380 }[Array.IndexOf(play.levelGroup, Assert.Single(play.levelGroup, r => r.gameObject.activeSelf))];
+
 	[Fact]
 	public void J01_ManagersSurviveEveryLoadAndACopyDestroysItself()
 	{
@@ -135,8 +138,7 @@ public class JobTests
 	{
 		Play("timeModeClick");
 		PlayArea play = Play();
-		Transform route = Assert.Single(play.levelGroup, r => r.gameObject.activeSelf);
-		int budget = new[] { 250, 240, 300, 350, 380 }[Array.IndexOf(play.levelGroup, route)];
+		int budget = Budget(play);
 		Assert.Equal(play.CarPositionTime[0], Car.transform.position);
 		Assert.Equal(new[] { true, false, false }, play.levelPoint.Select(p => p.gameObject.activeSelf));
 		Assert.False(play.fuleImage.enabled || play.FullfuleImage.enabled);
@@ -161,11 +163,20 @@ public class JobTests
 		Do("enter CheckPoint", "enter CheckPoint");
 		Assert.True(play.timeLevelCompleteCanvas.enabled);
 		Assert.False(play.mainCanvas.enabled);
-		Assert.Same(play.twoStar, play.starImage.texture);
+		Assert.Same(play.threeStar, play.starImage.texture);
 		Assert.False(Car.GetComponent<RCCCarControllerV2>().isSteerControl);
 		Assert.DoesNotContain("HandleInterstitialOpened", Output);
 		Do("wait 2");
 		Assert.Contains("HandleInterstitialOpened event received", Output);
+		Do("wait 380");
+		Assert.False(play.timesUpCanvas.enabled);
+
+		// Finished with 3 s left: one star.
+		Host.Start();
+		Play("timeModeClick");
+		play = Play();
+		Do("wait " + (Budget(play) - 4), "enter CheckPoint", "enter CheckPoint", "enter CheckPoint");
+		Assert.Same(play.oneStar, play.starImage.texture);
 	}
 
 	[Fact]
@@ -412,15 +423,22 @@ public class JobTests
 		Do("slip 0", "slip 2");
 		Mesh next = marks().Last();
 		Assert.Equal(next.vertices[0], next.vertices[3]);
+		Mesh[] laid = marks();
 		Do("slip 0", "wait 3.1");
 		Assert.False(Get<AudioSource>("SkidSound").isPlaying);
 		Assert.Empty(marks());
+		Assert.All(laid, m => Assert.False(m));
 
 		WheelAlignment mesh = Get<WheelAlignment>("WheelMeshFL");
 		Do("stick 0.5 0", "wait 0.1");
 		Assert.Equal(10, mesh.transform.eulerAngles.y, 3);
 		Do("speed 36", "wait 1");
 		Assert.InRange(mesh.rotationValue, 10 / (2 * MathF.PI * 0.35f) * 60 * 6 * 0.9f, 10 / (2 * MathF.PI * 0.35f) * 60 * 6 * 1.1f);
+
+		// Main played on its own, with no sound object: the marks are still laid.
+		Engine.Start("Main");
+		Do("wait 0.1", "slip 2", "wait 0.1");
+		Assert.NotEmpty(marks());
 	}
 
 	[Fact]
