@@ -373,6 +373,9 @@ public class PlayArea : MonoBehaviour {
 	{
 		
 		mainCanvas.enabled = false;
+		// The countdown and the fuel stop, so no time-up or out-of-fuel screen follows this one.
+		oneTimeCall = false;
+		StopCoroutine("DecreseFule");
 		
 		GameObject goCar = GameObject.FindGameObjectWithTag("Player");
 		

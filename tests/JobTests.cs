@@ -348,9 +348,18 @@ public class JobTests
 		Do("wait 0.2");
 		Assert.True(Play().LevelFail.enabled);
 		Assert.Contains("HandleInterstitialOpened event received", Output);
+		Do("wait 310");
+		Assert.False(Play().lowFuleCanvas.enabled);
 		PlayArea before = Play();
 		Do("click RestartClick", "wait 0.1");
 		Assert.NotSame(before, Play());
+
+		// A timed ride's countdown stops too.
+		Host.Start();
+		Play("timeModeClick");
+		Do("speed 40", "hit CITY", "hit CITY", "hit CITY", "hit CITY", "hit CITY", "wait 380");
+		Assert.True(Play().LevelFail.enabled);
+		Assert.False(Play().timesUpCanvas.enabled);
 	}
 
 	[Fact]
