@@ -295,17 +295,18 @@ namespace UnityEngine
 					foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToArray()) m.Activate();
 		}
 
-		internal static void Destroy(Object g, float t)
+		internal static void Destroy(Object obj, float t)
 		{
 			double at = time + t;
-			if (!doomed.TryGetValue(g, out double before) || at < before) doomed[g] = at;
+			if (!doomed.TryGetValue(obj, out double before) || at < before) doomed[obj] = at;
 		}
 
 		/// <summary>An asset such as a Mesh is only marked; a GameObject goes with its children.</summary>
 		static void Kill(Object o)
 		{
 			if (o.destroyed) return;
-			if (!(o is GameObject g)) { o.destroyed = true; doomed.Remove(o); return; }
+			doomed.Remove(o);
+			if (!(o is GameObject g)) { o.destroyed = true; return; }
 			foreach (Transform child in g.transform.children.ToArray()) Kill(child.gameObject);
 			if (g.activeInHierarchy)
 				foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>()) m.Deactivate();
@@ -313,7 +314,6 @@ namespace UnityEngine
 			foreach (Component c in g.components) c.destroyed = true;
 			g.transform.parent?.children.Remove(g.transform);
 			objects.Remove(g);
-			doomed.Remove(g);
 			invokes.RemoveAll(i => i.owner.destroyed);
 			Stop(r => r.owner.destroyed);
 		}
