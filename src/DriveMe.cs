@@ -82,8 +82,7 @@ public class DriveMe : MonoBehaviour {
         speed = GetComponent<Rigidbody>().velocity.magnitude * 3.6f;
         if (!IsFlyCar)//땅에서 네비게이션
         {
-            float steer = JoyObject.transform.localPosition.x * 20;
-            currentsteer = steer;
+            currentsteer = JoyObject.transform.localPosition.x * 20;
 
             if (IsFan)
             {
@@ -130,23 +129,23 @@ public class DriveMe : MonoBehaviour {
             float steer = JoyObject.transform.localPosition.x;
             // In flight the stick's x both yaws and rolls, in opposite directions, at half its
             // value per frame; its y pitches at a third, sign flipped.
-            float Z = steer / 2;
-            float Y = -(steer / 2);//틀 수치
+            float yaw = steer / 2;
+            float roll = -(steer / 2);//틀 수치
 
             float jumpAngle = JoyObject.transform.localPosition.y;
-            float X = -jumpAngle / 3;
-            transform.Rotate(X, Z, Y);
+            float pitch = -jumpAngle / 3;
+            transform.Rotate(pitch, yaw, roll);
             if (JoyObject.transform.localPosition.x == 0)
             {
                 if (JoyObject.transform.localPosition.y == 0 && IsTriger)//조이스틱 중앙시
                 {
-                    float Ey = 0;
+                    float Ez = 0;
                     float Ex = 0;
                     // Euler angles run 0 to 360, so a tilt above 180 is really negative; levelling
                     // toward 360 instead of 0 takes the short way round.
                     if (transform.eulerAngles.x > 180) { Ex = 360; }
-                    if (transform.eulerAngles.z > 180) { Ey = 360; }
-                    Vector3 rot = new Vector3(Ex, transform.eulerAngles.y, Ey);
+                    if (transform.eulerAngles.z > 180) { Ez = 360; }
+                    Vector3 rot = new Vector3(Ex, transform.eulerAngles.y, Ez);
                     // Levelling only runs with the stick fully centred and only after StartSkyFly
                     // has set IsTriger.
                     transform.eulerAngles = Vector3.Slerp(transform.eulerAngles, rot, Time.deltaTime * 1);
@@ -362,14 +361,14 @@ public class DriveMe : MonoBehaviour {
                 // Rolls back access before telling the play area to show game over, then hides the
                 // car.
                 MapSet.IsAccess = false;                                        
-                            GameObject PC = GameObject.Find("Main Camera");
-                            if (PC)
+                            GameObject GC = GameObject.Find("Main Camera");
+                            if (GC)
                             {
-                                PlayArea CC = PC.GetComponent<PlayArea>();
-                                if (CC)
+                                PlayArea PA = GC.GetComponent<PlayArea>();
+                                if (PA)
                                 {
-                                    CC.StartCoroutine("callGameOver");
-                                    CC.StartCoroutine("addDisplay");
+                                    PA.StartCoroutine("callGameOver");
+                                    PA.StartCoroutine("addDisplay");
                                 }
                             }
                         
