@@ -13,7 +13,7 @@ public class PlayArea : MonoBehaviour {
 	public Transform[] levelPoint;
 	
 	private int currentObj = 0;
-	 int j;
+	 int pointIndex;
 
 	public UnityEngine.UI.Button booster;
 	
@@ -44,7 +44,7 @@ public class PlayArea : MonoBehaviour {
 	
 	bool oneTimeCall;
 	
-	int tempMode;
+	int gameMode;
 	
 	public UnityEngine.UI.Image fuleImage;
 	public UnityEngine.UI.Image FullfuleImage;
@@ -68,16 +68,16 @@ public class PlayArea : MonoBehaviour {
 		GameObject SO = GameObject.Find("ForSound");
 		if (SO) BGS = SO.GetComponent<BGSound>();
 		
-		GameObject AU = GameObject.Find("Main Camera");
+		GameObject GC = GameObject.Find("Main Camera");
 		
-		if(AU && SO)
+		if(GC && SO)
 		{
 			
 			// The sound object is moved onto the camera and parented to it so that its audio
 			// follows the listener.
-			SO.transform.position = AU.transform.position;
+			SO.transform.position = GC.transform.position;
 			
-			SO.transform.parent = AU.transform;
+			SO.transform.parent = GC.transform;
 			
 		}
 		oneTimeCall = true;
@@ -90,7 +90,7 @@ public class PlayArea : MonoBehaviour {
 		timesUpCanvas.enabled = false;
 		timeLevelCompleteCanvas.enabled = false;
 		
-		tempMode = PlayerPrefs.GetInt("GameMode");
+		gameMode = PlayerPrefs.GetInt("GameMode");
 		
 		// GB is set to 1 right before changeReveseForword, which flips it, so play always starts
 		// with the -0.28 pivot and GB at 2.
@@ -98,7 +98,7 @@ public class PlayArea : MonoBehaviour {
 		
 		changeReveseForword();
 		
-		if(tempMode==1)
+		if(gameMode==1)
 		{
 			activeFreeModeObject(); 
 			
@@ -253,16 +253,16 @@ public class PlayArea : MonoBehaviour {
 		{
           if(pathTransforms[i].name=="CheckPoint")
 		  {
-			  levelPoint[j]=pathTransforms[i];
-			  j++;
+			  levelPoint[pointIndex]=pathTransforms[i];
+			  pointIndex++;
 		  }
         }
 		
 		// All checkpoints start hidden and only the first is shown, so the route needs at least
 		// one checkpoint.
-		foreach(Transform j in levelPoint)
+		foreach(Transform point in levelPoint)
 		{
-			j.transform.gameObject.SetActive(false);
+			point.gameObject.SetActive(false);
 		}
 		
 		levelPoint[0].gameObject.SetActive(true);
@@ -357,13 +357,13 @@ public class PlayArea : MonoBehaviour {
 	IEnumerator addDisplay()
 	{
 		yield return new WaitForSeconds(1.5f);
-		GameObject Go1 =GameObject.Find("ForAdd");
-		if(Go1)
+		GameObject AD =GameObject.Find("ForAdd");
+		if(AD)
 		{
-			GoogleMobileAdsDemoScript Script1 = Go1.GetComponent<GoogleMobileAdsDemoScript>();
-			if(Script1)
+			GoogleMobileAdsDemoScript GS = AD.GetComponent<GoogleMobileAdsDemoScript>();
+			if(GS)
 			{
-				Script1.showI();
+				GS.showI();
 			}
 		}
 		
@@ -382,11 +382,11 @@ public class PlayArea : MonoBehaviour {
 		if(goCar)
 		{
 			
-			RCCCarControllerV2 RccV2 = goCar.GetComponent<RCCCarControllerV2>();
+			RCCCarControllerV2 goRCC = goCar.GetComponent<RCCCarControllerV2>();
 			
-			if(RccV2)
+			if(goRCC)
 			{
-			 RccV2.isSteerControl = false;
+			 goRCC.isSteerControl = false;
 			}
 		}
 		
@@ -485,13 +485,13 @@ public class PlayArea : MonoBehaviour {
 	
 	public void pauseClick()
 	{
-		GameObject Gos = GameObject.Find("ForAdd");
+		GameObject AD = GameObject.Find("ForAdd");
 		
-		if(Gos)
+		if(AD)
 		{
-			GoogleMobileAdsDemoScript GSD = Gos.GetComponent<GoogleMobileAdsDemoScript>();
+			GoogleMobileAdsDemoScript GS = AD.GetComponent<GoogleMobileAdsDemoScript>();
 			
-			GSD.showCB();
+			GS.showCB();
 		}
 		
 		if(BGS)
@@ -509,11 +509,11 @@ public class PlayArea : MonoBehaviour {
 		
 		if(goCar)
 		{
-			RCCCarControllerV2 goRcc = goCar.GetComponent<RCCCarControllerV2>();
+			RCCCarControllerV2 goRCC = goCar.GetComponent<RCCCarControllerV2>();
 			
-			if(goRcc)
+			if(goRCC)
 			{
-				goRcc.isSteerControl = false;
+				goRCC.isSteerControl = false;
 			}
 			
 		}
@@ -593,11 +593,11 @@ public class PlayArea : MonoBehaviour {
 	{
 		BTSound();
 		
-		GameObject Go1 =GameObject.Find("ForAdd");
-		if(Go1)
+		GameObject AD =GameObject.Find("ForAdd");
+		if(AD)
 		{
-			GoogleMobileAdsDemoScript Script1 = Go1.GetComponent<GoogleMobileAdsDemoScript>();
-			Script1.showI();
+			GoogleMobileAdsDemoScript GS = AD.GetComponent<GoogleMobileAdsDemoScript>();
+			GS.showI();
 		}
 		if(BGS)
 		{
@@ -612,13 +612,13 @@ public class PlayArea : MonoBehaviour {
 	{
 		BTSound();
 		
-		GameObject Gos = GameObject.Find("ForAdd");
+		GameObject AD = GameObject.Find("ForAdd");
 		
-		if(Gos)
+		if(AD)
 		{
-			GoogleMobileAdsDemoScript GDS = Gos.GetComponent<GoogleMobileAdsDemoScript>();
+			GoogleMobileAdsDemoScript GS = AD.GetComponent<GoogleMobileAdsDemoScript>();
 			
-			GDS.moreGame();
+			GS.moreGame();
 		}
 		
 	}
@@ -627,13 +627,13 @@ public class PlayArea : MonoBehaviour {
 	{
 		BTSound();
 		
-		GameObject Gos = GameObject.Find("ForAdd");
+		GameObject AD = GameObject.Find("ForAdd");
 		
-		if(Gos)
+		if(AD)
 		{
-			GoogleMobileAdsDemoScript GDS = Gos.GetComponent<GoogleMobileAdsDemoScript>();
+			GoogleMobileAdsDemoScript GS = AD.GetComponent<GoogleMobileAdsDemoScript>();
 			
-			GDS.rateUs();
+			GS.rateUs();
 		}
 	}
 	
@@ -641,12 +641,12 @@ public class PlayArea : MonoBehaviour {
 	public void BTSound()
 	{
 		
-		GameObject Go = GameObject.Find("ForSound");
+		GameObject SO = GameObject.Find("ForSound");
 		
 		
-		if(Go)
+		if(SO)
 		{
-			BGSound BSS = Go.GetComponent<BGSound>();
+			BGSound BSS = SO.GetComponent<BGSound>();
 			
 			if(BSS)
 			{
@@ -662,7 +662,7 @@ public class PlayArea : MonoBehaviour {
 		
 		// Free mode counts elapsed time up. Timed mode counts down, and oneTimeCall makes sure
 		// timeUpAlert fires only once. For example, 125.7 seconds shows as "02 : 05".
-		if(tempMode ==1)
+		if(gameMode ==1)
 		{
 			timeTemp = timeTemp +Time.deltaTime;
 			min = Mathf.Floor(timeTemp/60);
@@ -697,11 +697,11 @@ public class PlayArea : MonoBehaviour {
 		if(goCar)
 		{
 			
-			RCCCarControllerV2 RccV2 = goCar.GetComponent<RCCCarControllerV2>();
+			RCCCarControllerV2 goRCC = goCar.GetComponent<RCCCarControllerV2>();
 			
-			if(RccV2)
+			if(goRCC)
 			{
-			 RccV2.isSteerControl = false;
+			 goRCC.isSteerControl = false;
 			}
 		}
 		StartCoroutine ("addDisplay");
