@@ -28,10 +28,10 @@ public class choosecar : MonoBehaviour
 
     public void BTSound()
     {
-        GameObject foo = GameObject.Find("ForSound");
-        if (foo)
+        GameObject soundObject = GameObject.Find("ForSound");
+        if (soundObject)
         {
-            BGSound sn = foo.GetComponent<BGSound>();
+            BGSound sn = soundObject.GetComponent<BGSound>();
 
             if (sn)
             {
@@ -141,10 +141,10 @@ public class choosecar : MonoBehaviour
 
         BTSound();
         // Without a "ForAdd" object the ad is skipped and Splash loads directly.
-        GameObject foo = GameObject.Find("ForAdd");
-        if (foo)
+        GameObject adObject = GameObject.Find("ForAdd");
+        if (adObject)
         {
-            GoogleMobileAdsDemoScript gmads = foo.GetComponent<GoogleMobileAdsDemoScript>();
+            GoogleMobileAdsDemoScript gmads = adObject.GetComponent<GoogleMobileAdsDemoScript>();
             gmads.showI();
                      
         }
@@ -186,13 +186,11 @@ public class choosecar : MonoBehaviour
         // or 35000. Too few coins leaves everything unchanged.
         if (_currentID == 1)
         {
-            int coinVal;
-            coinVal = PlayerPrefs.GetInt("MainCoin");
+            int coinVal = PlayerPrefs.GetInt("MainCoin");
 
             if (coinVal >= 10000)
             {
-                int TCoin = coinVal - 10000;
-                PlayerPrefs.SetInt("MainCoin", TCoin);
+                PlayerPrefs.SetInt("MainCoin", coinVal - 10000);
 
                 PlayerPrefs.SetInt("TRUCK_2_STATUS", 1);
 
@@ -201,12 +199,10 @@ public class choosecar : MonoBehaviour
 
         else if (_currentID == 2)
         {
-            int coinVal;
-            coinVal = PlayerPrefs.GetInt("MainCoin");
+            int coinVal = PlayerPrefs.GetInt("MainCoin");
             if (coinVal >= 15000)
             {
-                int TCoin = coinVal - 15000;
-                PlayerPrefs.SetInt("MainCoin", TCoin);
+                PlayerPrefs.SetInt("MainCoin", coinVal - 15000);
 
                 PlayerPrefs.SetInt("TRUCK_3_STATUS", 1);
             }

@@ -14,16 +14,16 @@ public class cskid : MonoBehaviour
 	Vector3[] lastPos = new Vector3[2];
 	int[] triangles = new int[6]{0,1,2,2,3,0};
     WheelHit hit;
-    GameObject foo;
+    GameObject soundObject;
     BGSound sn;
 	
 	void Start()
 	{
-        foo = GameObject.Find("ForSound");
+        soundObject = GameObject.Find("ForSound");
 
-        if (foo)
+        if (soundObject)
         {
-            sn = foo.GetComponent<BGSound>();
+            sn = soundObject.GetComponent<BGSound>();
         }
 	}
 	 
