@@ -10,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// Each test starts the game as its players do: the example host loads Splash, and the commands stand
-/// for the player's touches and the car's contacts. One test a job (J1 to J24 of the jobs list).
+/// for the player's touches and the car's contacts. One test a job.
 /// </summary>
 public class JobTests
 {
@@ -47,7 +47,7 @@ public class JobTests
 	static int Budget(PlayArea play) => new[] { 250, 240, 300, 350, 380 }[Array.IndexOf(play.levelGroup, Assert.Single(play.levelGroup, r => r.gameObject.activeSelf))];
 
 	[Fact]
-	public void J01_ManagersSurviveEveryLoadAndACopyDestroysItself()
+	public void ManagersSurviveEveryLoadAndACopyDestroysItself()
 	{
 		GameObject sound = Get("ForSound"), ads = Get("ForAdd");
 		Play("timeModeClick");
@@ -60,7 +60,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J02_GarageShowsOneVehicleAndWraps()
+	public void GarageShowsOneVehicleAndWraps()
 	{
 		string[] shown() => new[] { "Car 1", "Car 2", "Car 3" }.Where(n => Get(n).activeSelf).ToArray();
 		Do("load Garage", "wait 0.1");
@@ -76,7 +76,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J03_CoinsBuyVehiclesOneAndTwoOnly()
+	public void CoinsBuyVehiclesOneAndTwoOnly()
 	{
 		Do("load Garage", "wait 0.1", "click CoinClick");
 		Assert.Equal(50000, PlayerPrefs.GetInt("MainCoin"));
@@ -91,7 +91,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J04_PlayThenModeLoadsLoadingThenMain()
+	public void PlayThenModeLoadsLoadingThenMain()
 	{
 		Do("load Garage", "wait 0.1", "click getPlayHit");
 		Assert.All(new[] { "PlayButton", "BackButton", "LeftButton", "RightButton" }, b => Assert.False(Get<RawImage>(b).enabled));
@@ -105,7 +105,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J05_BackShowsAnAdAndLoadsSplash()
+	public void BackShowsAnAdAndLoadsSplash()
 	{
 		Do("load Garage", "wait 0.1", "click backClick", "wait 0.5");
 		Assert.Null(GameObject.Find("choosecar"));
@@ -114,7 +114,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J06_FreeRideStartsWithTheChosenCar()
+	public void FreeRideStartsWithTheChosenCar()
 	{
 		Play("freeModeClick", 1);
 		PlayArea play = Play();
@@ -134,7 +134,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J07_TimedRideRunsOutOfTime()
+	public void TimedRideRunsOutOfTime()
 	{
 		Play("timeModeClick");
 		PlayArea play = Play();
@@ -154,7 +154,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J08_CheckpointsLeadToLevelComplete()
+	public void CheckpointsLeadToLevelComplete()
 	{
 		Play("timeModeClick");
 		PlayArea play = Play();
@@ -180,7 +180,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J09_PauseResumeRestartHome()
+	public void PauseResumeRestartHome()
 	{
 		Play("freeModeClick");
 		PlayArea play = Play();
@@ -215,7 +215,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_MoreAndRateOpenTheStore()
+	public void MoreAndRateOpenTheStore()
 	{
 		Play("freeModeClick");
 		Do("click moreClick", "click rateClick");
@@ -224,7 +224,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_GearTogglesThePivot()
+	public void GearTogglesThePivot()
 	{
 		Play("freeModeClick");
 		RawImage gear = Play().FR;
@@ -237,7 +237,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J12_WingsOpenAndFold()
+	public void WingsOpenAndFold()
 	{
 		Play("freeModeClick");
 		DriveMe drive = Car.GetComponent<DriveMe>();
@@ -258,7 +258,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J13_TakeOffAt45WithWingsOut()
+	public void TakeOffAt45WithWingsOut()
 	{
 		Play("freeModeClick");
 		Rigidbody body = Car.GetComponent<Rigidbody>();
@@ -274,7 +274,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J14_StickSteersOnTheGroundAndFliesInTheAir()
+	public void StickSteersOnTheGroundAndFliesInTheAir()
 	{
 		Play("freeModeClick");
 		Transform car = Car.transform;
@@ -295,7 +295,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J15_BoosterLastsTenSeconds()
+	public void BoosterLastsTenSeconds()
 	{
 		Play("freeModeClick");
 		Button button = Play().booster;
@@ -310,7 +310,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J16_CityRoadOrCityTriggerBringsTheCarDown()
+	public void CityRoadOrCityTriggerBringsTheCarDown()
 	{
 		foreach (string contact in new[] { "hit CITY", "hit Road", "enter CITY" })
 		{
@@ -327,7 +327,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J17_FiveHardCityCrashesEndTheGame()
+	public void FiveHardCityCrashesEndTheGame()
 	{
 		Play("freeModeClick");
 		GameObject car = Car;
@@ -363,7 +363,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J18_FansBreakOffOnceAndTheMainFanLands()
+	public void FansBreakOffOnceAndTheMainFanLands()
 	{
 		Play("freeModeClick");
 		DriveMe drive = Car.GetComponent<DriveMe>();
@@ -385,7 +385,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J19_HardHitsFreeTheDoorsAndBreakTheTouchedPart()
+	public void HardHitsFreeTheDoorsAndBreakTheTouchedPart()
 	{
 		Play("freeModeClick");
 		HeadParent head = Car.GetComponent<HeadParent>();
@@ -402,7 +402,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J20_MapPieceJumpsTowardTheCar()
+	public void MapPieceJumpsTowardTheCar()
 	{
 		Play("freeModeClick");
 		Transform map = Get("Map").transform;
@@ -414,7 +414,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J21_SkidMarksAndWheels()
+	public void SkidMarksAndWheels()
 	{
 		Play("freeModeClick");
 		Transform car = Car.transform;
@@ -451,7 +451,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J22_AdsAreRequestedShownAndRequestedAgain()
+	public void AdsAreRequestedShownAndRequestedAgain()
 	{
 		Do("wait 0.1");
 		Assert.Contains("HandleAdLoaded event received.", Output);
@@ -466,7 +466,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J23_CameraTrailsTheCarDamped()
+	public void CameraTrailsTheCarDamped()
 	{
 		Play("freeModeClick");
 		Transform camera = Get("Main Camera").transform, car = Car.transform;
@@ -480,7 +480,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J24_SoundsPlayAndStopOnTheirSources()
+	public void SoundsPlayAndStopOnTheirSources()
 	{
 		bool playing(string source) => Get<AudioSource>(source).isPlaying;
 		Play("freeModeClick");
