@@ -82,7 +82,7 @@ public class DriveMe : MonoBehaviour {
         speed = GetComponent<Rigidbody>().velocity.magnitude * 3.6f;
         if (!IsFlyCar)//땅에서 네비게이션
         {
-            currentsteer = JoyObject.transform.localPosition.x * 20;
+            currentsteer = JoyObject.localPosition.x * 20;
 
             if (IsFan)
             {
@@ -126,18 +126,18 @@ public class DriveMe : MonoBehaviour {
 
 
             //좌우상하
-            float steer = JoyObject.transform.localPosition.x;
+            float steer = JoyObject.localPosition.x;
             // In flight the stick's x both yaws and rolls, in opposite directions, at half its
             // value per frame; its y pitches at a third, sign flipped.
             float yaw = steer / 2;
             float roll = -(steer / 2);//틀 수치
 
-            float jumpAngle = JoyObject.transform.localPosition.y;
+            float jumpAngle = JoyObject.localPosition.y;
             float pitch = -jumpAngle / 3;
             transform.Rotate(pitch, yaw, roll);
-            if (JoyObject.transform.localPosition.x == 0)
+            if (JoyObject.localPosition.x == 0)
             {
-                if (JoyObject.transform.localPosition.y == 0 && IsTriger)//조이스틱 중앙시
+                if (JoyObject.localPosition.y == 0 && IsTriger)//조이스틱 중앙시
                 {
                     float Ez = 0;
                     float Ex = 0;

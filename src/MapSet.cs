@@ -38,15 +38,15 @@ public class MapSet : MonoBehaviour {
 		int car = PlayerPrefs.GetInt ("selectedCar");  // DA Bi se znalo Koja je MASINA
 		if (car == 0) {
 
-			CAR = c2.gameObject;
+			CAR = c2;
 
 		} else if (car == 1) {
 
-			CAR = c3.gameObject;
+			CAR = c3;
 
 		} else  if (car == 2) {
 
-			CAR = c4.gameObject;
+			CAR = c4;
 
 		} 
 		// The chosen vehicle is the one made active as the Player and the one the camera follows.
